@@ -48,39 +48,35 @@ public class RMLauncher : MonoBehaviour {
             var FilesArray = Directory.GetFiles("C:/Program Files/VelraRix/temp/VelraRix-Test");
             Patcher.maxValue = FilesArray.Length;
             foreach (string i in FilesArray) {
-                if (Patcher.value != Patcher.maxValue) {
-                    Files_Name = Path.GetFileName(i);
-                    Dest_File = Path.Combine("C:/Program Files/VelraRix/RMLauncher", Files_Name);
-                    File.Copy(i, Dest_File, true);
-                    Patcher.value = Patcher.value + 1;
-                    Kb.text = "Patch Extraction : " + Patcher.value;
-                }
-                else {
-                    Patcher.value = 0;
-                    var DirectoryArray = Directory.GetDirectories("C:/Program Files/VelraRix/temp/VelraRix-Test");
-                    Patcher.maxValue = DirectoryArray.Length;
-                    if (Patcher.value != Patcher.maxValue) {
-                        Directories_Name = Path.GetFileName(i);
-                        Dest_File = Path.Combine("C:/Program Files/VelraRix/RMLauncher", Directories_Name);
-                        File.Copy(i, Dest_File, true);
-                        Patcher.value = Patcher.value + 1;
-                        Kb.text = "Patch Extraction : " + Patcher.value;
-                    }
-                    else {
-                        Kb.text = "Current Version";
-                        ProcessStartInfo StartInfo = new ProcessStartInfo {
-                            UseShellExecute = true,
-                            FileName = "C:/Program Files/VelraRix/RMLauncher/RMLauncher.exe",
-                            Verb = "runas"
-                        };
-                        var RMLauncher = new Process { StartInfo = StartInfo };
-                        RMLauncher.Start();
-                        _player.New_Launcher = false;
-                        _player.SavePlayer();
-                        Application.Quit();
-                    }
-                }
+                Files_Name = Path.GetFileName(i);
+                Dest_File = Path.Combine("C:/Program Files/VelraRix/RMLauncher", Files_Name);
+                File.Copy(i, Dest_File, true);
+                Patcher.value = Patcher.value + 1;
+                Kb.text = "Patch Extraction : " + Patcher.value;
             }
+            Patcher.value = 0;
+            var DirectoryArray = Directory.GetDirectories("C:/Program Files/VelraRix/temp/VelraRix-Test", "*", SearchOption.AllDirectories);
+            Patcher.maxValue = DirectoryArray.Length;
+            foreach (string i in DirectoryArray) {
+                Directories_Name = i.Replace("temp/VelraRix-Test", "RMLauncher");
+                Directory.CreateDirectory(Directories_Name);
+                foreach (string j in Directory.GetFiles(i)) {
+                    File.Copy(j, Path.Combine(Directories_Name, Path.GetFileName(j)), true);
+                }
+                Patcher.value = Patcher.value + 1;
+                Kb.text = "Patch Extraction : " + Patcher.value;
+            }
+            Kb.text = "Current Version";
+            ProcessStartInfo StartInfo = new ProcessStartInfo {
+                UseShellExecute = true,
+                FileName = "C:/Program Files/VelraRix/RMLauncher/RMLauncher.exe",
+                Verb = "runas"
+            };
+            var RMLauncher = new Process { StartInfo = StartInfo };
+            RMLauncher.Start();
+            _player.New_Launcher = false;
+            _player.SavePlayer();
+            Application.Quit();
         }
         else {
             if (Directory.Exists("C:/Program Files/VelraRix/temp/VelraRix-Test")) {
