@@ -75,7 +75,7 @@ public class LauncherTests {
         Assert.Contains("Version 1.0 | Current Version | Games True | New version False", Run(Settings("1.0", VersionZip("0.9\n1.0\n"))));
         Assert.False(File.Exists(Path.Combine(Install, "LauncherVersion.zip")));
         Assert.False(File.Exists(Path.Combine(Install, "VelraRix-main/LauncherVersion.txt")));
-        Assert.Contains("Games False | New version True", Run(Settings("1.0", Newer)));
+        Assert.Contains("Games False | New version True", Run(Settings("1.0", VersionZip("2.0"))));
     }
 
     [Fact]
