@@ -96,6 +96,7 @@ public class RMLauncher : MonoBehaviour {
             string path = @"C:/Program Files/VelraRix/RMLauncher/VelraRix-main/LauncherVersion.txt";
             ReadTextFile(path);
         }
+        www.Dispose();
     }
 
     void ReadTextFile(string _path) {
@@ -150,6 +151,7 @@ public class RMLauncher : MonoBehaviour {
             yield return new WaitForSeconds(0.1f);
             Application.Quit();
         }
+        New_Download.Dispose();
     }
     
     public void WebSite() {

@@ -36,5 +36,8 @@ namespace UnityEngine.Networking {
             }
             return this;
         }
+
+        public void Dispose() {
+        }
     }
 }
