@@ -93,8 +93,7 @@ public class RMLauncher : MonoBehaviour {
         yield return www.SendWebRequest();
         if (www.result == UnityWebRequest.Result.Success) {
             ZipFile.ExtractToDirectory("C:/Program Files/VelraRix/RMLauncher/LauncherVersion.zip", "C:/Program Files/VelraRix/RMLauncher");
-            string path = @"C:/Program Files/VelraRix/RMLauncher/VelraRix-main/LauncherVersion.txt";
-            ReadTextFile(path);
+            ReadTextFile("C:/Program Files/VelraRix/RMLauncher/VelraRix-main/LauncherVersion.txt");
         }
         www.Dispose();
     }
